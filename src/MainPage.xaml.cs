@@ -72,7 +72,7 @@ namespace SilverlightApplication1
 				doc1.InsertInline(new Span(Environment.NewLine));
 				// Paste the copied document elements by hitting Ctrl+V
 				doc1.InsertFragment(selectedDocumentElements);
-				MeasureAndArrangeInDefaultSize(doc2);
+				MeasureAndArrangeInDefaultSize(doc1);
 
 				using (Stream stream = dialog.OpenFile())
 					provider.Export(doc1, stream);

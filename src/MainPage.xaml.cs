@@ -30,8 +30,7 @@ namespace SilverlightApplication1
 			// Builds a pack URI such as "/MyApp;component/Documents\HtmlDoc1.html" so
 			// GetResourceStream finds a resource compiled into this assembly.
 			string uriString = string.Format("/{0};component/{1}", assemblyName.Name, resource);
-			Uri uri = new Uri(uriString, UriKind.Relative);
-			return uri;
+			return new Uri(uriString, UriKind.Relative);
 		}
 
 		private void MeasureAndArrangeInDefaultSize(RadDocument document)
